@@ -1,9 +1,9 @@
 /*
  * Extends the dashboard data source wizard with an extra data source kind for business object
- * types. XAFDataSourceType.XAF is one shared instance. The provider gallery view lists it ahead of
- * the base items, and both page classes send the wizard to ChooseXafTypePage when it is chosen. On
- * commit they store it in the model as an ordinary object data source, so later steps treat it
- * like one, and ChooseXafTypePage fills in the type.
+ * types. XAFDataSourceType.XAF is one shared instance. The data source type and provider gallery
+ * views list it ahead of the base items, and both page classes send the wizard to ChooseXafTypePage
+ * when it is chosen. On commit they store it in the model as an ordinary object data source, so
+ * later steps treat it like one, and ChooseXafTypePage fills in the type.
  */
 using System;
 using System.Collections.Generic;
@@ -40,6 +40,16 @@ namespace DevExpress.ExpressApp.Dashboards.Win {
 			if(View.DataSourceType == XAFDataSourceType.XAF)
 				return typeof(ChooseXafTypePage<DashboardDataSourceModel>);
 			return base.GetNextPageType();
+		}
+	}
+	public class XafDashboardChooseDataSourceTypePageView : DevExpress.DashboardWin.DataSourceWizard.DashboardChooseDataSourceTypePageView {
+		public XafDashboardChooseDataSourceTypePageView() { }
+
+		protected override IList<GalleryItem> GetGalleryItems() {
+			var result = new List<GalleryItem>();
+			AddGalleryItem(result, CaptionHelper.GetLocalizedText("Captions", "XafObjectDataSource"), ResourceImageHelperCore.CreateSvgImageFromResources("DevExpress.DataAccess.Images.DataSourceWizard.Object.svg", typeof(DevExpress.DataAccess.ResFinder).Assembly), XAFDataSourceType.XAF);
+			result.AddRange(base.GetGalleryItems());
+			return result;
 		}
 	}
 	public class XafDashboardChooseDataProviderPageView : DevExpress.DashboardWin.DataSourceWizard.DashboardChooseDataProviderPageView {

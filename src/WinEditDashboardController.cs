@@ -41,6 +41,9 @@ namespace DevExpress.ExpressApp.Dashboards.Win {
                 return currentObject as IDashboardData;
             }
         }
+        void UpdateActionState() {
+            showDesignerAction.Enabled["DataManipulationRight"] = DataManipulationRight.CanEdit(View.ObjectTypeInfo.Type, null, null, null, View.ObjectSpace);
+        }
         protected override void OnActivated() {
             base.OnActivated();
             UpdateActionState();
