@@ -29,7 +29,7 @@ namespace Example {
             application.Setup();
             if(args.Length == 2 && args[0] == "--model") {
                 var node = new ModelNode { DashboardXml = File.ReadAllText(args[1]) };
-                Application.Run(new Form { Text = "Model", Controls = { new PropertyGrid { Dock = DockStyle.Fill, SelectedObject = node } } });
+                Application.Run(new Form { Text = "Model", Width = 500, Height = 300, Controls = { new PropertyGrid { Dock = DockStyle.Fill, SelectedObject = node } } });
                 Console.WriteLine(node.DashboardXml);
                 return;
             }

@@ -17,6 +17,15 @@ using Xunit;
 namespace Dashboards.Tests {
     public class Order { public string Number { get; set; } }
 
+    public abstract class HostTest : IDisposable {
+        public void Dispose() {
+            DataManipulationRight.Rule = (operation, type, obj) => true;
+            var failure = Host.Failure;
+            Host.Failure = null;
+            if(failure != null) throw failure;
+        }
+    }
+
     // Plays the host: builds the application with the module, keeps records, opens views in frames.
     static class Host {
         public static WinApplication Create(Action<DashboardsOptions> configure = null) {

@@ -18,13 +18,7 @@ using Xunit;
 
 namespace Dashboards.Tests {
     // One test a job, through the module as the host joins it.
-    public class JobTests : IDisposable {
-        public void Dispose() {
-            DataManipulationRight.Rule = (operation, type, obj) => true;
-            var failure = Host.Failure;
-            Host.Failure = null;
-            if(failure != null) throw failure;
-        }
+    public class JobTests : HostTest {
 
         [Fact]
         public void J1_SetOptionsLandOnModulesAndUnsetOnesKeepDefaults() {
