@@ -232,18 +232,18 @@ namespace DevExpress.ExpressApp.Model {
     public enum ModelNodes { All }
     [AttributeUsage(AttributeTargets.Class)] public class ModelGenerationAttribute : Attribute { public ModelGenerationAttribute(ModelNodes nodes) { } }
     public interface IModelOptions { }
-    public interface IModelClass { Type TypeInfo { get; } }
+    public interface IModelClass { }
     public interface IModelBOModel { IModelClass this[string fullName] { get; } }
     public interface IModelApplication {
         IModelOptions Options { get; set; }
         IModelBOModel BOModel { get; }
         ModelLocalization Localization { get; }
     }
-    class ModelClass : IModelClass { public Type TypeInfo { get; set; } }
+    class ModelClass : IModelClass { }
     class ModelBOModel : IModelBOModel {
         readonly Dictionary<string, IModelClass> classes = new Dictionary<string, IModelClass>();
         public IModelClass this[string fullName] => classes.TryGetValue(fullName, out var c) ? c : null;
-        public void Add(Type type) { classes[type.FullName] = new ModelClass { TypeInfo = type }; }
+        public void Add(Type type) { classes[type.FullName] = new ModelClass(); }
     }
     // Localization groups of named strings; model differences files: <Application><Localization>
     // <LocalizationGroup Name=".."><LocalizationItem Name=".." Value=".."/></LocalizationGroup>...

@@ -120,6 +120,9 @@ namespace Dashboards.Tests {
             Assert.Equal("Print Preview: Sales", shown);
             frame.SetView(null);
             Assert.True(printing.Active);
+            frame.SetView(Host.Open(application, Host.Record(application, "Other")).View);
+            frame.GetController<WinPrintDashboardController>().Dispose();
+            Assert.False(printing.Active);
         }
 
         [Fact]
