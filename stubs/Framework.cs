@@ -157,14 +157,12 @@ namespace DevExpress.ExpressApp {
     }
     public class Frame {
         public Frame(XafApplication application) {
-            Application = application;
             foreach(var type in application.Modules.SelectMany(m => m.GetControllerTypes())) {
                 var controller = (Controller)Activator.CreateInstance(type);
                 controller.Frame = this; controller.Application = application;
                 Controllers.Add(controller);
             }
         }
-        public XafApplication Application { get; }
         public View View { get; private set; }
         public List<Controller> Controllers { get; } = new List<Controller>();
         public T GetController<T>() where T : Controller => Controllers.OfType<T>().FirstOrDefault();

@@ -170,9 +170,6 @@ namespace DevExpress.Persistent.Base {
         public virtual List<Type> GetSourceCollection(ITypeDescriptorContext context) => ExpressApp.XafTypesInfo.Instance.PersistentTypes.Select(t => t.Type).ToList();
         public override bool GetStandardValuesSupported(ITypeDescriptorContext context) => true;
         public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context) => new StandardValuesCollection(GetSourceCollection(context));
-        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) => sourceType == typeof(string);
-        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value) =>
-            GetSourceCollection(context).FirstOrDefault(t => t != null && ConvertToString(t) == (string)value);
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType) =>
             value is Type type ? CaptionHelper.GetLocalizedText("Classes", type.Name) : "";
     }
