@@ -16,6 +16,7 @@ namespace DevExpress.ExpressApp.Dashboards.Win {
 
 		public ChooseXafTypePage(IChooseXafTypePageView view) : base(view) { }
 		public override void Begin() {
+			View.WizardParameters.DataTypeChanged -= WizardParameters_DataTypeChanged;
 			View.WizardParameters.DataTypeChanged += WizardParameters_DataTypeChanged;
         }
         /// <summary>

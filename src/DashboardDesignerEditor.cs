@@ -20,13 +20,14 @@ namespace DevExpress.ExpressApp.Dashboards.Win {
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value) {
             LoadDashboard(value);
             DashboardDesigner designer = CreateDesigner();
-            RibbonForm designerForm = CreateDesignerForm(designer);
-            designerForm.ShowDialog();
-            if (!isChanged) {
-                return value;
+            using (RibbonForm designerForm = CreateDesignerForm(designer)) {
+                designerForm.ShowDialog();
+                if (!isChanged) {
+                    return value;
+                }
+                string result = SaveDashboard();
+                return result;
             }
-            string result = SaveDashboard();
-            return result;
         }
         string SaveDashboard() {
             if (isChanged) {

@@ -28,10 +28,12 @@ namespace DevExpress.ExpressApp.Dashboards.Win {
                     control.Dashboard = null;
                     currentdashboard.Dispose();
                 }
-                control.Dashboard = dashboardData.LoadDashboard();
+                dashboard = dashboardData.LoadDashboard();
+                control.Dashboard = dashboard;
             }
             else {
                 control.Dashboard = null;
+                DashboardViewer_Disposed(control, EventArgs.Empty);
             }
         }
         void DashboardViewer_Disposed(object sender, EventArgs e) {

@@ -174,8 +174,10 @@ namespace Dashboards.Tests {
                 Host.Save(designer);
             });
             Assert.Contains("Title=\"Model\"", (string)editor.EditValue(null, null, value));
-            Host.WhenDesigner((designer, form) => { });
+            Form shown = null;
+            Host.WhenDesigner((designer, form) => shown = form);
             Assert.Same(value, editor.EditValue(null, null, value));
+            Assert.True(shown.IsDisposed);
         }
 
         [Fact]
