@@ -71,6 +71,7 @@ namespace DevExpress.ExpressApp.Win.Layout {
             if(converter.GetStandardValuesSupported()) {
                 var combo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Name = property.Name };
                 foreach(var value in converter.GetStandardValues()) combo.Items.Add(new EditorItem(value, converter.ConvertToString(value)));
+                foreach(EditorItem item in combo.Items) if(Equals(item.Value, property.GetValue(obj))) combo.SelectedItem = item;
                 combo.SelectedIndexChanged += (s, e) => property.SetValue(obj, ((EditorItem)combo.SelectedItem).Value);
                 editor = combo;
             }
