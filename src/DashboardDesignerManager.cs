@@ -104,7 +104,7 @@ namespace DevExpress.ExpressApp.Dashboards.Win {
             if (dashboardData != null) {
                 dashboardDesigner.Dashboard = dashboardData.LoadDashboard();
                 if ((dashboardDesigner.Dashboard.DataSources as ICollection<IDashboardDataSource>)?.Count > 0) {
-                    Type objectType = (Type)((ObjectDataSource)(((IList<IDashboardDataSource>)(dashboardDesigner.Dashboard.DataSources))[0] as DashboardObjectDataSource))?.DataSource;
+                    Type objectType = (Type)(((IList<IDashboardDataSource>)dashboardDesigner.Dashboard.DataSources)[0] as DashboardObjectDataSource)?.DataSource;
                     if (objectType != null) {
                         ((XafDashboardDataSourceWizardCustomization)dashboardDesigner.DataSourceWizardCustomization).SetDataType(objectType);
                     }

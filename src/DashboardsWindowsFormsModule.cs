@@ -22,7 +22,7 @@ namespace DevExpress.ExpressApp.Dashboards.Win {
 
         private void Application_DetailViewCreated(object sender, DetailViewCreatedEventArgs e) {
             if (e.View.Id == "DashboardViewer_DetailView") {
-                ((CompositeView)e.View).AddItem(new WinDashboardViewerViewItem("DashboardViewer", null, AsyncMode));
+                e.View.AddItem(new WinDashboardViewerViewItem("DashboardViewer", null, AsyncMode));
             }
         }
 
