@@ -25,8 +25,7 @@ namespace DevExpress.ExpressApp.Dashboards.Win {
                 if (!isChanged) {
                     return value;
                 }
-                string result = SaveDashboard();
-                return result;
+                return SaveDashboard();
             }
         }
         string SaveDashboard() {

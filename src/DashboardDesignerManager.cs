@@ -64,7 +64,7 @@ namespace DevExpress.ExpressApp.Dashboards.Win {
 
         RibbonFormStyle GetFormStyle() {
             RibbonFormStyle? moduleStyle = GetModuleFormStyle();
-            return moduleStyle != null ? moduleStyle.GetValueOrDefault() : GetModelFormStyle();
+            return moduleStyle ?? GetModelFormStyle();
         }
 
         void AttachService(IServiceContainer serviceContainer, IDashboardData dashboardData) {
